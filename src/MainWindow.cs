@@ -570,7 +570,7 @@ namespace Bsp1
 		private void tbCoeff_Scroll(object sender, EventArgs e)
 		{
 			// The specular exponent is passed unscaled, 0 to 50.
-			dxPanel.mCube.SpecCoeff = (float) tbCoeff.Value;
+			dxPanel.mCube.SpecCoeff = (int) tbCoeff.Value;
 			dxPanel.OnDataChanged(this, new EventArgs());
 		}
 
@@ -594,7 +594,7 @@ namespace Bsp1
 		{
 			// The step size is passed as the raw slider value, 50 to 400, with a default of 200
 			// and no scaling.
-			dxPanel.mCube.StepSize = (float) tbStepSize.Value;
+			dxPanel.mCube.StepSize = (int) tbStepSize.Value;
 			dxPanel.OnDataChanged(this, new EventArgs());
 		}
 

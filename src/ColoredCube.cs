@@ -166,9 +166,7 @@ namespace Bsp1
             mTransferTex = new Texture(mDevice, mTranferTextureSize, mTranferTextureSize, 1, 0, Format.A8R8G8B8, Pool.Managed);
 
 
-            // Allocated for 4 vertices but filled with 6 through SetData here and in
-            // SetSlicingPlane.
-            mQuadBuffer = new VertexBuffer(typeof(VertexFormatTexture3D), 4, device, Usage.WriteOnly, VertexFormats.Position | VertexFormats.Normal, Pool.Default);
+            mQuadBuffer = new VertexBuffer(typeof(VertexFormatTexture3D), 6, device, Usage.WriteOnly, VertexFormats.Position | VertexFormats.Normal, Pool.Default);
 
             // 36 vertices give 12 triangles, two per face of the cube.
             mVertexBuffer = new VertexBuffer(typeof(VertexFormatTexture3D), 36, device, Usage.WriteOnly, VertexFormats.Position | VertexFormats.Normal, Pool.Managed);

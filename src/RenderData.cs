@@ -56,6 +56,7 @@ namespace Bsp1 {
 
 			//clear maxdensity
 			mMaxDensity       = 0;
+			mMaxCount         = 0;
 
 			//Read Data
 			for (int z = 0; z < mDataSizeZ; z++) {

@@ -378,7 +378,7 @@ namespace Bsp1 {
 		/// Rem: the changepoints at the border can not be deleted.
 		/// </summary>
 		public void OnKeyUpMod(KeyEventArgs e) {
-			if (e.KeyCode == Keys.Delete && mActPoint != new Point(-1,-1)) {
+			if (e.KeyCode == Keys.Delete && mActPoint != new Point(-1,-1) && mActPoint.X != 0 && mActPoint.X != 399) {
 				mDensityLevels.Remove((short)mActPoint.X);
 				mActPoint  = new Point(-1, -1);
 				DrawHistogram();

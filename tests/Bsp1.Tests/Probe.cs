@@ -69,4 +69,23 @@ namespace Bsp1.Tests
 			return path;
 		}
 	}
+
+	/// <summary>
+	/// A test that starts its own window and closes it afterwards.
+	/// </summary>
+	public abstract class WindowTest : IDisposable
+	{
+		internal readonly MainWindow window = Probe.StartWindow();
+		internal readonly DXPanel panel;
+
+		protected WindowTest()
+		{
+			panel = Probe.Get<DXPanel>(window, "dxPanel");
+		}
+
+		public void Dispose()
+		{
+			window.Dispose();
+		}
+	}
 }

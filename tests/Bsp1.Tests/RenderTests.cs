@@ -10,21 +10,13 @@ using Xunit;
 
 namespace Bsp1.Tests
 {
-	public class RenderTests : IDisposable
+	public class RenderTests : WindowTest
 	{
-		readonly MainWindow window = Probe.StartWindow();
-		readonly DXPanel panel;
 		readonly Device device;
 
 		public RenderTests()
 		{
-			panel = Probe.Get<DXPanel>(window, "dxPanel");
 			device = Probe.Get<Device>(panel, "device");
-		}
-
-		public void Dispose()
-		{
-			window.Dispose();
 		}
 
 		/// <summary>

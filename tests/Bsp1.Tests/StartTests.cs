@@ -4,24 +4,20 @@ using Xunit;
 
 namespace Bsp1.Tests
 {
-	public class StartTests
+	public class StartTests : WindowTest
 	{
 		[Fact]
 		public void TheWindowOpensWithItsPanelDeviceAndEffects()
 		{
-			using (MainWindow window = Probe.StartWindow())
-			{
-				Assert.Equal("Ume-Lebern", window.Text);
-				DXPanel panel = Probe.Get<DXPanel>(window, "dxPanel");
-				Device device = Probe.Get<Device>(panel, "device");
-				Assert.Equal(450, device.PresentationParameters.BackBufferWidth);
-				Assert.Equal(400, device.PresentationParameters.BackBufferHeight);
-				foreach (string effect in new[] { "mColoredEffect", "mRayEffect", "mQuatEffect", "mIntensityEffect" })
-					Assert.NotNull(Probe.Get<Effect>(panel.mCube, effect));
-				Assert.False(Probe.Get<UIHistogram>(window, "uiHistogram1").Enabled);
-				Assert.Equal("Raycast", Probe.Get<GroupBox>(window, "gbRaycast").Text);
-				Assert.Equal("Slicing", Probe.Get<GroupBox>(window, "gBSlicing").Text);
-			}
+			Assert.Equal("Ume-Lebern", window.Text);
+			Device device = Probe.Get<Device>(panel, "device");
+			Assert.Equal(450, device.PresentationParameters.BackBufferWidth);
+			Assert.Equal(400, device.PresentationParameters.BackBufferHeight);
+			foreach (string effect in new[] { "mColoredEffect", "mRayEffect", "mQuatEffect", "mIntensityEffect" })
+				Assert.NotNull(Probe.Get<Effect>(panel.mCube, effect));
+			Assert.False(Probe.Get<UIHistogram>(window, "uiHistogram1").Enabled);
+			Assert.Equal("Raycast", Probe.Get<GroupBox>(window, "gbRaycast").Text);
+			Assert.Equal("Slicing", Probe.Get<GroupBox>(window, "gBSlicing").Text);
 		}
 	}
 }

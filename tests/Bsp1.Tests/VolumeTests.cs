@@ -8,21 +8,13 @@ using Xunit;
 
 namespace Bsp1.Tests
 {
-	public class VolumeTests : IDisposable
+	public class VolumeTests : WindowTest
 	{
-		readonly MainWindow window = Probe.StartWindow();
-		readonly DXPanel panel;
 		readonly UIHistogram histogram;
 
 		public VolumeTests()
 		{
-			panel = Probe.Get<DXPanel>(window, "dxPanel");
 			histogram = Probe.Get<UIHistogram>(window, "uiHistogram1");
-		}
-
-		public void Dispose()
-		{
-			window.Dispose();
 		}
 
 		/// <summary>

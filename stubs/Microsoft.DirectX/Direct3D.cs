@@ -20,7 +20,7 @@ namespace Microsoft.DirectX.Direct3D
 	public enum Usage { None, RenderTarget, WriteOnly }
 	public enum Pool { Default, Managed }
 	public enum LockFlags { None }
-	[Flags] public enum VertexFormats { None = 0, Position = 1, Normal = 2 }
+	[Flags] public enum VertexFormats { Position = 1, Normal = 2 }
 	public enum DeclarationType { Float3 }
 	public enum DeclarationMethod { Default }
 	public enum DeclarationUsage { Position, TextureCoordinate }

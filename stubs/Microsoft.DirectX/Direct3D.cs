@@ -48,7 +48,7 @@ namespace Microsoft.DirectX.Direct3D
 
 	public class Transforms
 	{
-		public Matrix World = Matrix.Identity, View = Matrix.Identity, Projection = Matrix.Identity;
+		public Matrix World, View, Projection;
 	}
 
 	/// <summary>

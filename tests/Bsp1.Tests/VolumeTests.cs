@@ -32,6 +32,16 @@ namespace Bsp1.Tests
 			Probe.Call(histogram, handler, new MouseEventArgs(button, 1, x, y, 0));
 		}
 
+		/// <summary>
+		/// A left press, a move and the release on the histogram; a click where both ends meet.
+		/// </summary>
+		void Drag(int fromX, int fromY, int toX, int toY)
+		{
+			Mouse("OnMouseDown", MouseButtons.Left, fromX, fromY);
+			Mouse("OnMouseMove", MouseButtons.Left, toX, toY);
+			Mouse("OnMouseUp", MouseButtons.Left, toX, toY);
+		}
+
 		TextureData[,] TransferTexture()
 		{
 			int pitch;
@@ -68,9 +78,7 @@ namespace Bsp1.Tests
 		{
 			Open(Probe.WriteVolume(2, 2, 2, (x, y, z) => 1000));
 			// A red point added at column 200 with full opacity (row 0), dragged to column 150.
-			Mouse("OnMouseDown", MouseButtons.Left, 200, 0);
-			Mouse("OnMouseMove", MouseButtons.Left, 150, 0);
-			Mouse("OnMouseUp", MouseButtons.Left, 150, 0);
+			Drag(200, 0, 150, 0);
 
 			// Density 150 lands on texture column 192; column 96 is halfway to the white point at 0.
 			TextureData[,] texture = TransferTexture();
@@ -115,14 +123,12 @@ namespace Bsp1.Tests
 			foreach (int x in new[] { 1, 398 })
 			{
 				// A click beside a border column selects its point.
-				Mouse("OnMouseDown", MouseButtons.Left, x, 50);
-				Mouse("OnMouseUp", MouseButtons.Left, x, 50);
+				Drag(x, 50, x, 50);
 				Probe.Call(window, "OnKeyDown", new KeyEventArgs(Keys.Delete));
 			}
 			Assert.Equal(new short[] { 0, 399 }, SortedKeys(points));
 
-			Mouse("OnMouseDown", MouseButtons.Left, 200, 50);
-			Mouse("OnMouseUp", MouseButtons.Left, 200, 50);
+			Drag(200, 50, 200, 50);
 			Assert.Equal(3, points.Count);
 			Probe.Call(window, "OnKeyDown", new KeyEventArgs(Keys.Delete));
 			Assert.Equal(new short[] { 0, 399 }, SortedKeys(points));
@@ -132,11 +138,8 @@ namespace Bsp1.Tests
 		public void ADraggedPointStopsTwoColumnsShortOfItsNeighbourWithItsHeightClipped()
 		{
 			Open(Probe.WriteVolume(2, 2, 2, (x, y, z) => 1000));
-			Mouse("OnMouseDown", MouseButtons.Left, 100, 50);
-			Mouse("OnMouseUp", MouseButtons.Left, 100, 50);
-			Mouse("OnMouseDown", MouseButtons.Left, 200, 50);
-			Mouse("OnMouseMove", MouseButtons.Left, 50, 170);
-			Mouse("OnMouseUp", MouseButtons.Left, 50, 170);
+			Drag(100, 50, 100, 50);
+			Drag(200, 50, 50, 170);
 			Assert.Equal(new short[] { 0, 100, 102, 399 }, SortedKeys(histogram.mDensityLevels));
 			Assert.Equal(149, ((DensityLevels)histogram.mDensityLevels[(short)102]).Alpha);
 		}

@@ -334,7 +334,8 @@ namespace Bsp1
             // Created every frame at back buffer size and disposed at the end of Draw, so it
             // follows resizes; the final pass reads it per screen pixel.
             Texture front = new Texture(mDevice, mDevice.PresentationParameters.BackBufferWidth, mDevice.PresentationParameters.BackBufferHeight, 1, Usage.RenderTarget, Format.A32B32G32R32F, Pool.Default);
-            mDevice.SetRenderTarget(0, front.GetSurfaceLevel(0));
+            using (Surface frontSurface = front.GetSurfaceLevel(0))
+                mDevice.SetRenderTarget(0, frontSurface);
 
             mDevice.SetStreamSource(0, mVertexBuffer, 0);
             mDevice.VertexDeclaration = mVertexDecl;
@@ -361,7 +362,8 @@ namespace Bsp1
 
 
             Texture back = new Texture(mDevice, mDevice.PresentationParameters.BackBufferWidth, mDevice.PresentationParameters.BackBufferHeight, 1, Usage.RenderTarget, Format.A32B32G32R32F, Pool.Default);
-            mDevice.SetRenderTarget(0, back.GetSurfaceLevel(0));
+            using (Surface backSurface = back.GetSurfaceLevel(0))
+                mDevice.SetRenderTarget(0, backSurface);
 
             mDevice.SetStreamSource(0, mVertexBuffer, 0);
             mDevice.VertexDeclaration = mVertexDecl;
@@ -390,6 +392,7 @@ namespace Bsp1
             // Must happen before the final pass so the result goes to the screen and not into a
             // face texture.
             mDevice.SetRenderTarget(0, defaultSurface);
+            defaultSurface.Dispose();
 
 
 
@@ -551,9 +554,8 @@ namespace Bsp1
                 {
                     // keyIndex only moves forward and by at most one key per column, so keys must
                     // be sorted ascending and at least two must exist; with one key, keyList[1] is
-                    // out of range on the first column, and past the last key the index runs off
-                    // the end.
-                    if ((int)(keyList[keyIndex] / 399.0 * mTranferTextureSize) < x && keyIndex != 0)
+                    // out of range on the first column. Past the last key it stays on that key.
+                    if ((int)(keyList[keyIndex] / 399.0 * mTranferTextureSize) < x && keyIndex != 0 && keyIndex < keyList.Length - 1)
                         keyIndex++;
                     else if (keyIndex == 0)
                         keyIndex++;
@@ -561,8 +563,9 @@ namespace Bsp1
                     // k is the column's fraction between the previous and the current key, both
                     // mapped from the 0..399 density range onto texture columns. Example with size
                     // 512: keys 0 and 200 map to columns 0 and 256, so column 64 gives k = 64 /
-                    // 256 = 0.25. Two keys mapping to the same column make the divisor zero.
-                    double k = (double)(x - (int)(keyList[keyIndex - 1] / 399.0 * mTranferTextureSize)) / (double)((int)(keyList[keyIndex] / 399.0 * mTranferTextureSize) - (int)(keyList[keyIndex - 1] / 399.0 * mTranferTextureSize));
+                    // 256 = 0.25. Two keys mapping to the same column make the divisor zero. Past
+                    // the last key, k stays 1 and the columns keep that key's colour.
+                    double k = Math.Min(1.0, (double)(x - (int)(keyList[keyIndex - 1] / 399.0 * mTranferTextureSize)) / (double)((int)(keyList[keyIndex] / 399.0 * mTranferTextureSize) - (int)(keyList[keyIndex - 1] / 399.0 * mTranferTextureSize)));
 
                     // "blue" is the upper key and "red" the lower one; the names do not refer to
                     // colour channels.

@@ -79,6 +79,10 @@ namespace Bsp1
 
         public unsafe PixelData GetPixel(int x, int y)
         {
+            // Coordinates outside the image read as black, so the inverting DrawLine may run past
+            // the edges as SetPixel allows.
+            if (x >= savedSizeX || x < 0 || y >= savedSizeY || y < 0)
+                return new PixelData();
             PixelData returnValue = *PixelAt(x, y);
             return returnValue;
         }

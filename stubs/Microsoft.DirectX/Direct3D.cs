@@ -118,7 +118,7 @@ namespace Microsoft.DirectX.Direct3D
 	/// <summary>
 	/// Pixels of one image level as 32-bit ARGB, row by row.
 	/// </summary>
-	public class Surface
+	public class Surface : Resource
 	{
 		internal readonly int Width, Height;
 		internal readonly int[] Pixels;

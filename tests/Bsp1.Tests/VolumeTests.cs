@@ -105,6 +105,10 @@ namespace Bsp1.Tests
 			Mouse("OnMouseDown", MouseButtons.Right, 150, 0);
 			Mouse("OnMouseUp", MouseButtons.Right, 150, 0);
 			Assert.Equal(new TextureData(0, 0, 255, 254), TransferTexture()[192, 511]);
+
+			// Columns past a last key below 399 keep that key's colour.
+			panel.SetTransferTexture(new Hashtable { { (short)0, new DensityLevels(0, 0, new PixelData(255, 0, 0)) }, { (short)200, new DensityLevels(200, 0, new PixelData(0, 0, 255)) } });
+			Assert.Equal(new TextureData(0, 0, 255, 254), TransferTexture()[511, 511]);
 		}
 
 		[Fact]
@@ -183,6 +187,9 @@ namespace Bsp1.Tests
 			Assert.Equal(255, bitmap.GetPixel(0, 9).red);
 			bitmap.DrawLine(0, 9, 9, 0);
 			Assert.Equal(10, count());
+			// The inverting form also drops what lies past the edge.
+			bitmap.DrawLine(9, 5, 9, 1 << 24);
+			Assert.Equal(15, count());
 
 			// Rectangles include both corners, are clipped, and are empty when reversed.
 			bitmap.DrawRect(0, 0, 9, 9, new PixelData(0, 0, 0));

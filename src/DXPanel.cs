@@ -13,14 +13,14 @@ namespace Bsp1 {
 	/// </summary>
 	class DXPanel : Panel {
 		/// <summary>
-		/// Set by OnCreateDevice, which InitializeGraphics calls. Render dereferences it and mCube,
-		/// so InitializeGraphics must succeed before the panel is painted.
+		/// Set by OnCreateDevice, which InitializeGraphics calls. Render draws nothing while it is
+		/// null, as when InitializeGraphics failed.
 		/// </summary>
 		private Device device;
 
 		/// <summary>
-		/// Static, so every panel shares one camera distance. The mouse zoom keeps it strictly
-		/// between 20 and 150. The + and - keys move it by 1 with no bound.
+		/// Static, so every panel shares one camera distance. The mouse zoom and the + and - keys
+		/// keep it strictly between 20 and 150.
 		/// </summary>
 		public static float mViewDist = 50;		//The Camera's position on the Z-Axis.
 
@@ -92,6 +92,8 @@ namespace Bsp1 {
 		private void Render() {
 			// Uses the back buffer size and the cube's own StepSize. This is the full-quality
 			// counterpart of the 150x133 previews.
+			if (device == null)
+				return;
 			Render(device.PresentationParameters.BackBufferWidth,device.PresentationParameters.BackBufferHeight, mCube.StepSize);
 		}
 
@@ -102,6 +104,9 @@ namespace Bsp1 {
 		/// <param name="height">The new Resolution Height</param>
 		/// <param name="StepSize">The new Stepsize</param>
 		public void Render(int width, int height, int StepSize) {
+			if (device == null)
+				return;
+
 			//Save the current Stepsize and ResolutionWidth / Height
 			int oldStep   = mCube.StepSize;
 			// The temporary size and step are restored at the end, so a preview call never changes
@@ -113,9 +118,6 @@ namespace Bsp1 {
 			mCube.StepSize                        = StepSize;
 			device.PresentationParameters.BackBufferWidth  = width;
 			device.PresentationParameters.BackBufferHeight = height;
-
-			if (device == null)
-				return;
 
 			//Clear, BeginScene, DrawCube, EndScene, Draw!
 			device.RenderState.ZBufferEnable = true;
@@ -160,7 +162,8 @@ namespace Bsp1 {
 			Texture mTex = new Texture(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight, 1, Usage.RenderTarget, Format.A8R8G8B8, Pool.Default);
 
 			//Set the Texture as the Rendering Surface, and draw to it. (instead of the monitor)
-			device.SetRenderTarget(0, mTex.GetSurfaceLevel(0));
+			using (Surface texSurface = mTex.GetSurfaceLevel(0))
+				device.SetRenderTarget(0, texSurface);
 
 			//Clear, Begin, Draw, End!
 			device.RenderState.ZBufferEnable = true;
@@ -177,21 +180,26 @@ namespace Bsp1 {
 			mCube.Draw();
 
 			// The scene must be ended before the texture surface is saved. The screen render
-			// target is put back only after the save.
+			// target is put back only after the save, also when the save fails.
 			device.EndScene();
 
-			//Save the result as an image.
-			SurfaceLoader.Save(FileName, format, mTex.GetSurfaceLevel(0));
+			try {
+				//Save the result as an image.
+				using (Surface texSurface = mTex.GetSurfaceLevel(0))
+					SurfaceLoader.Save(FileName, format, texSurface);
+			}
+			finally {
+				//Reset the Surface as the Rendering Target
+				device.SetRenderTarget(0, oldSurface);
+				oldSurface.Dispose();
 
-			//Reset the Surface as the Rendering Target
-			device.SetRenderTarget(0, oldSurface);
+				//reset the old Width
+				device.PresentationParameters.BackBufferWidth = oldWidth;
+				device.PresentationParameters.BackBufferHeight = oldHeight;
 
-			//reset the old Width
-			device.PresentationParameters.BackBufferWidth = oldWidth;
-			device.PresentationParameters.BackBufferHeight = oldHeight;
-
-			//Dispose the texture.
-			mTex.Dispose();
+				//Dispose the texture.
+				mTex.Dispose();
+			}
 		}
 
 		/// <summary>
@@ -345,7 +353,7 @@ namespace Bsp1 {
 		/// only used, when the mouse is not over the panel.
 		/// </summary>
 		public void OnKeyUpMod(KeyEventArgs e) {
-			if (e.KeyCode == Keys.Subtract)		//Zoom out
+			if (e.KeyCode == Keys.Subtract && mViewDist + 1 < 150)		//Zoom out
 			{
 				// The view matrix is derived from mViewDist, so it must be rebuilt after every
 				// change.
@@ -353,7 +361,7 @@ namespace Bsp1 {
 				mView = Matrix.LookAtLH(new Vector3(0,0,DXPanel.mViewDist),new Vector3(0,0,0),new Vector3(0,1,0));
 				Render();
 			}
-			else if (e.KeyCode == Keys.Add)	//Zoom in
+			else if (e.KeyCode == Keys.Add && mViewDist - 1 > 20)	//Zoom in
 			{
 				mViewDist-=1;
 				mView = Matrix.LookAtLH(new Vector3(0,0,DXPanel.mViewDist),new Vector3(0,0,0),new Vector3(0,1,0));
@@ -368,8 +376,10 @@ namespace Bsp1 {
 		protected override void Dispose( bool disposing )
 		{
 			// The cube is disposed before the device that created its resources.
-			this.mCube.Dispose(disposing);
-			device.Dispose();
+			if (mCube != null)
+				this.mCube.Dispose(disposing);
+			if (device != null)
+				device.Dispose();
 			base.Dispose( disposing );
 		}
 	}

@@ -181,6 +181,11 @@ namespace Bsp1.Tests
 				Assert.Equal(ImageFormat.Jpeg, image.RawFormat);
 			}
 			File.Delete(file);
+
+			// A save that fails still puts the screen back as the render target.
+			Surface screen = device.GetRenderTarget(0);
+			Assert.ThrowsAny<Exception>(() => RenderHighRes("640", "480", Path.Combine(file, "x.bmp")));
+			Assert.Same(screen, device.GetRenderTarget(0));
 			Assert.Equal(450, device.PresentationParameters.BackBufferWidth);
 			Assert.Equal(400, device.PresentationParameters.BackBufferHeight);
 		}

@@ -73,7 +73,7 @@ namespace Bsp1
 
     class ColoredCube
     {
-        #region Mebers
+        #region Members
         VertexBuffer mVertexBuffer;
         VertexBuffer mQuadBuffer;
 
@@ -101,7 +101,7 @@ namespace Bsp1
         float mGradDep = 0.0f;
         int mn = 20;
         int mStepsize = 230;
-        int mTranferTextureSize = 512;
+        int mTransferTextureSize = 512;
 
 
         #endregion
@@ -163,7 +163,7 @@ namespace Bsp1
 
             // The transfer map is square; columns hold density and rows a fading alpha, filled by
             // SetTransferTexture.
-            mTransferTex = new Texture(mDevice, mTranferTextureSize, mTranferTextureSize, 1, 0, Format.A8R8G8B8, Pool.Managed);
+            mTransferTex = new Texture(mDevice, mTransferTextureSize, mTransferTextureSize, 1, 0, Format.A8R8G8B8, Pool.Managed);
 
 
             mQuadBuffer = new VertexBuffer(typeof(VertexFormatTexture3D), 6, device, Usage.WriteOnly, VertexFormats.Position | VertexFormats.Normal, Pool.Default);
@@ -537,7 +537,7 @@ namespace Bsp1
 
             int keyIndex = 0;
 
-            int[] rect = new int[2] { mTranferTextureSize, mTranferTextureSize };
+            int[] rect = new int[2] { mTransferTextureSize, mTransferTextureSize };
             int pitch;
 
 
@@ -550,12 +550,12 @@ namespace Bsp1
 
 
                 // generate the texture with linear interpolation inbetween key values
-                for (int x = 0; x < mTranferTextureSize; x++)
+                for (int x = 0; x < mTransferTextureSize; x++)
                 {
                     // keyIndex only moves forward and by at most one key per column, so keys must
                     // be sorted ascending and at least two must exist; with one key, keyList[1] is
                     // out of range on the first column. Past the last key it stays on that key.
-                    if ((int)(keyList[keyIndex] / 399.0 * mTranferTextureSize) < x && keyIndex != 0 && keyIndex < keyList.Length - 1)
+                    if ((int)(keyList[keyIndex] / 399.0 * mTransferTextureSize) < x && keyIndex != 0 && keyIndex < keyList.Length - 1)
                         keyIndex++;
                     else if (keyIndex == 0)
                         keyIndex++;
@@ -565,7 +565,7 @@ namespace Bsp1
                     // 512: keys 0 and 200 map to columns 0 and 256, so column 64 gives k = 64 /
                     // 256 = 0.25. Two keys mapping to the same column make the divisor zero. Past
                     // the last key, k stays 1 and the columns keep that key's colour.
-                    double k = Math.Min(1.0, (double)(x - (int)(keyList[keyIndex - 1] / 399.0 * mTranferTextureSize)) / (double)((int)(keyList[keyIndex] / 399.0 * mTranferTextureSize) - (int)(keyList[keyIndex - 1] / 399.0 * mTranferTextureSize)));
+                    double k = Math.Min(1.0, (double)(x - (int)(keyList[keyIndex - 1] / 399.0 * mTransferTextureSize)) / (double)((int)(keyList[keyIndex] / 399.0 * mTransferTextureSize) - (int)(keyList[keyIndex - 1] / 399.0 * mTransferTextureSize)));
 
                     // "blue" is the upper key and "red" the lower one; the names do not refer to
                     // colour channels.
@@ -584,11 +584,11 @@ namespace Bsp1
 
                     //For each series of colors, we generate a overcome texture, with distance to the equator going larger
                     //the higher the distance to the equator gets, the lower the alpha factor gets
-                    for (int m = 0; m < mTranferTextureSize; m++)
+                    for (int m = 0; m < mTransferTextureSize; m++)
                     {
                         // o runs from 0 up to 511/512 along the second texture axis, so the first
                         // row is fully transparent and the last nearly keeps the full alpha.
-                        double o = (double)m / (double)mTranferTextureSize;
+                        double o = (double)m / (double)mTransferTextureSize;
 
 
                         img[x, m].R = td.R;

@@ -12,7 +12,7 @@ namespace Bsp1
 		private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem openToolStripMenuItem;
 		private System.Windows.Forms.OpenFileDialog opnFileDlg;
-		private System.Windows.Forms.ToolStripMenuItem rednerHighResToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem renderHighResToolStripMenuItem;
 		private System.Windows.Forms.RadioButton rbRaycasting;
 		private System.Windows.Forms.RadioButton rbSlicing;
 		private System.Windows.Forms.RadioButton rbMaxIntensity;
@@ -60,7 +60,7 @@ namespace Bsp1
 			this.menuStrip1 = new System.Windows.Forms.MenuStrip();
 			this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.openToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.rednerHighResToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.renderHighResToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.opnFileDlg = new System.Windows.Forms.OpenFileDialog();
 			this.uiHistogram1 = new UIHistogram();
 			this.rbRaycasting = new System.Windows.Forms.RadioButton();
@@ -111,7 +111,7 @@ namespace Bsp1
 			// 
 			this.fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.openToolStripMenuItem,
-            this.rednerHighResToolStripMenuItem});
+            this.renderHighResToolStripMenuItem});
 			this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
 			this.fileToolStripMenuItem.Size = new System.Drawing.Size(38, 20);
 			this.fileToolStripMenuItem.Text = "File";
@@ -123,12 +123,12 @@ namespace Bsp1
 			this.openToolStripMenuItem.Text = "Open";
 			this.openToolStripMenuItem.Click += new System.EventHandler(this.openToolStripMenuItem_Click);
 			// 
-			// rednerHighResToolStripMenuItem
+			// renderHighResToolStripMenuItem
 			// 
-			this.rednerHighResToolStripMenuItem.Name = "rednerHighResToolStripMenuItem";
-			this.rednerHighResToolStripMenuItem.Size = new System.Drawing.Size(179, 22);
-			this.rednerHighResToolStripMenuItem.Text = "Render HighRes...";
-			this.rednerHighResToolStripMenuItem.Click += new System.EventHandler(this.rednerHighResToolStripMenuItem_Click);
+			this.renderHighResToolStripMenuItem.Name = "renderHighResToolStripMenuItem";
+			this.renderHighResToolStripMenuItem.Size = new System.Drawing.Size(179, 22);
+			this.renderHighResToolStripMenuItem.Text = "Render HighRes...";
+			this.renderHighResToolStripMenuItem.Click += new System.EventHandler(this.renderHighResToolStripMenuItem_Click);
 			// 
 			// opnFileDlg
 			// 
@@ -488,7 +488,7 @@ namespace Bsp1
 			dxPanel.OnKeyUpMod(e);
 		}
 
-		private void rednerHighResToolStripMenuItem_Click(object sender, EventArgs e)
+		private void renderHighResToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			// Show Render HighRes Dialog 
 			RenderingForm r = new RenderingForm();

@@ -11,12 +11,12 @@ namespace Bsp1{
 	internal struct VertexFormatTexture3D
 	{
 		public Vector3 Pos;
-		public Vector3 TextureCoordiante;
+		public Vector3 TextureCoordinate;
 
-		public VertexFormatTexture3D(Vector3 _Pos, Vector3 _TextureCoordiante) 
+		public VertexFormatTexture3D(Vector3 _Pos, Vector3 _TextureCoordinate) 
 		{ 
 			this.Pos = _Pos;
-			this.TextureCoordiante = _TextureCoordiante;
+			this.TextureCoordinate = _TextureCoordinate;
 		}
 	}
 }

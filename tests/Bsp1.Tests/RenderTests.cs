@@ -67,7 +67,7 @@ namespace Bsp1.Tests
 				{
 					// 25 on the slider: a quarter through the volume, at (2 * 0.25 - 1) * 20.
 					Assert.Equal(-10f, Component(vertex.Pos, axis));
-					Assert.Equal(0.25f, Component(vertex.TextureCoordiante, axis));
+					Assert.Equal(0.25f, Component(vertex.TextureCoordinate, axis));
 					Assert.Equal(20f, Math.Abs(Component(vertex.Pos, (axis + 1) % 3)));
 				}
 			}
@@ -153,7 +153,7 @@ namespace Bsp1.Tests
 		/// </summary>
 		void RenderHighRes(string width, string height, string file)
 		{
-			Probe.Call(window, "rednerHighResToolStripMenuItem_Click", window, EventArgs.Empty);
+			Probe.Call(window, "renderHighResToolStripMenuItem_Click", window, EventArgs.Empty);
 			RenderingForm dialog = null;
 			foreach (Form form in Application.OpenForms)
 				dialog = form as RenderingForm ?? dialog;

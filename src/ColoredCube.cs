@@ -567,19 +567,17 @@ namespace Bsp1
                     // the last key, k stays 1 and the columns keep that key's colour.
                     double k = Math.Min(1.0, (double)(x - (int)(keyList[keyIndex - 1] / 399.0 * mTransferTextureSize)) / (double)((int)(keyList[keyIndex] / 399.0 * mTransferTextureSize) - (int)(keyList[keyIndex - 1] / 399.0 * mTransferTextureSize)));
 
-                    // "blue" is the upper key and "red" the lower one; the names do not refer to
-                    // colour channels.
-                    DensityLevels blue = (DensityLevels)Density[keyList[keyIndex]];
-                    DensityLevels red = (DensityLevels)Density[keyList[keyIndex - 1]];
+                    DensityLevels upper = (DensityLevels)Density[keyList[keyIndex]];
+                    DensityLevels lower = (DensityLevels)Density[keyList[keyIndex - 1]];
 
                     TextureData td = new TextureData();
-                    td.R = (byte)((blue.Color.red * k) + (red.Color.red * (1 - k)));
-                    td.G = (byte)((blue.Color.green * k) + (red.Color.green * (1 - k)));
-                    td.B = (byte)((blue.Color.blue * k) + (red.Color.blue * (1 - k)));
+                    td.R = (byte)((upper.Color.red * k) + (lower.Color.red * (1 - k)));
+                    td.G = (byte)((upper.Color.green * k) + (lower.Color.green * (1 - k)));
+                    td.B = (byte)((upper.Color.blue * k) + (lower.Color.blue * (1 - k)));
                     // Alpha levels are taken on a 0..149 scale where 149 gives full transparency
                     // and 0 full opacity; the inverted values are blended by k and scaled to
                     // 0..255. Example: Alpha 0 and 149 at k = 0.5 give 0.5 * 255, stored as 127.
-                    td.A = (byte)((((((149 - blue.Alpha) / 149.0) * k) + ((((149 - red.Alpha)) / 149.0) * (1 - k)))) * 255.0);
+                    td.A = (byte)((((((149 - upper.Alpha) / 149.0) * k) + ((((149 - lower.Alpha)) / 149.0) * (1 - k)))) * 255.0);
 
 
                     //For each series of colors, we generate a overcome texture, with distance to the equator going larger

@@ -159,10 +159,10 @@ namespace Bsp1 {
 			Surface oldSurface = device.GetRenderTarget(0);
 
 			//Create a new Texture,
-			Texture mTex = new Texture(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight, 1, Usage.RenderTarget, Format.A8R8G8B8, Pool.Default);
+			Texture texture = new Texture(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight, 1, Usage.RenderTarget, Format.A8R8G8B8, Pool.Default);
 
 			//Set the Texture as the Rendering Surface, and draw to it. (instead of the monitor)
-			using (Surface texSurface = mTex.GetSurfaceLevel(0))
+			using (Surface texSurface = texture.GetSurfaceLevel(0))
 				device.SetRenderTarget(0, texSurface);
 
 			//Clear, Begin, Draw, End!
@@ -185,7 +185,7 @@ namespace Bsp1 {
 
 			try {
 				//Save the result as an image.
-				using (Surface texSurface = mTex.GetSurfaceLevel(0))
+				using (Surface texSurface = texture.GetSurfaceLevel(0))
 					SurfaceLoader.Save(FileName, format, texSurface);
 			}
 			finally {
@@ -198,7 +198,7 @@ namespace Bsp1 {
 				device.PresentationParameters.BackBufferHeight = oldHeight;
 
 				//Dispose the texture.
-				mTex.Dispose();
+				texture.Dispose();
 			}
 		}
 

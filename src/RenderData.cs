@@ -39,18 +39,18 @@ namespace Bsp1 {
 			FileStream stream = new FileStream(File, FileMode.Open);
 			
 			//Read Header (3 integers)
-			byte i1           = (byte)stream.ReadByte();
-			byte i2           = (byte)stream.ReadByte();
+			byte low          = (byte)stream.ReadByte();
+			byte high         = (byte)stream.ReadByte();
 			// The header holds three 16-bit sizes, low byte first, each up to 65535.
-			mDataSizeX        = (i2 << 8) | i1;
+			mDataSizeX        = (high << 8) | low;
 
-			i1                = (byte)stream.ReadByte();
-			i2                = (byte)stream.ReadByte();
-			mDataSizeY        = (i2 << 8) | i1;
+			low               = (byte)stream.ReadByte();
+			high              = (byte)stream.ReadByte();
+			mDataSizeY        = (high << 8) | low;
 
-			i1                = (byte)stream.ReadByte();
-			i2                = (byte)stream.ReadByte();
-			mDataSizeZ        = (i2 << 8) | i1;
+			low               = (byte)stream.ReadByte();
+			high              = (byte)stream.ReadByte();
+			mDataSizeZ        = (high << 8) | low;
 
 			mData             = new short[mDataSizeX, mDataSizeY, mDataSizeZ];	//3D array - malloc
 
@@ -64,27 +64,26 @@ namespace Bsp1 {
 					// In the file x varies fastest, then y, then z.
 					for (int x = 0; x < mDataSizeX; x++) {
 						//Read a short (2 bytes)
-						i2                = (byte)stream.ReadByte();
-						i1                = (byte)stream.ReadByte();
+						low               = (byte)stream.ReadByte();
+						high              = (byte)stream.ReadByte();
 						// Samples are also stored low byte first. Casting to short makes values of
 						// 0x8000 and above negative, and the maximum test and the histogram skip
 						// them.
-						short red		  = (short)((i1<<8) | i2);
-						short tmp         = (short)((i1<<8) | i2);
+						short density     = (short)((high<<8) | low);
 
 						//Save
-						mData[x, y, z]   = red;
+						mData[x, y, z]   = density;
 
 						//Veränderungen am Maximum
-						if (tmp > mMaxDensity) {
-							mMaxDensity = tmp;
+						if (density > mMaxDensity) {
+							mMaxDensity = density;
 						}
 						//Do the histogram
-						if (tmp != 0) {
+						if (density != 0) {
 							// 400 bins over densities 0..4095; zero voxels are left out. Example:
 							// 1000 gives 97.66, so bin 97. Values of 4096 and above fall outside
 							// and are not counted.
-							int bin = (int)(((float)tmp / 4096) * 400);
+							int bin = (int)(((float)density / 4096) * 400);
 							if (bin >= 0 && bin < mHistogram.Length) {
 								mHistogram[bin]++;
 							}

@@ -105,7 +105,7 @@ namespace Bsp1
 			mFilename = tbFileName.Text;
 
 			//Filenendung ermitteln
-			string[] tmp = mFilename.Split('.');
+			string[] parts = mFilename.Split('.');
 
 			// The extension is the text after the last dot, compared case-insensitively. Anything
 			// but jpg or jpeg, including a name without a dot, saves as Bmp. Example: scan.JPEG
@@ -114,9 +114,9 @@ namespace Bsp1
 
 			// The int.Parse calls below throw on empty or non-numeric sizes, before the event is
 			// raised or the form is closed.
-			if (tmp[tmp.Length - 1].ToLower() == "bmp")
+			if (parts[parts.Length - 1].ToLower() == "bmp")
 				mFormat = ImageFileFormat.Bmp;
-			else if (tmp[tmp.Length - 1].ToLower() == "jpg" || tmp[tmp.Length - 1].ToLower() == "jpeg")
+			else if (parts[parts.Length - 1].ToLower() == "jpg" || parts[parts.Length - 1].ToLower() == "jpeg")
 				mFormat = ImageFileFormat.Jpg;
 
 			//Width

@@ -71,11 +71,11 @@ namespace Bsp1 {
 
 			// The points at columns 0 and 399 must exist, because DrawHistogram colours every
 			// column by interpolating between two keys.
-			DensityLevels tmp2  = new DensityLevels(0, 149, new PixelData(255, 255, 255));
-			DensityLevels tmp   = new DensityLevels(399, 75, new PixelData(255, 255, 255));
+			DensityLevels firstPoint = new DensityLevels(0, 149, new PixelData(255, 255, 255));
+			DensityLevels lastPoint  = new DensityLevels(399, 75, new PixelData(255, 255, 255));
 
-			mDensityLevels.Add(System.Convert.ToInt16(0), tmp2);
-			mDensityLevels.Add(System.Convert.ToInt16(399), tmp);
+			mDensityLevels.Add(System.Convert.ToInt16(0), firstPoint);
+			mDensityLevels.Add(System.Convert.ToInt16(399), lastPoint);
 			
 			//Dialog
 			mColorDialog             = new ColorDialog();
@@ -110,9 +110,9 @@ namespace Bsp1 {
 			//Get the hash table, and convert it to an array. sort the array.
 			ICollection col = mDensityLevels.Keys;
 			// Sorted so the column loop can walk the change points from left to right.
-			short[] unsorted = new short[col.Count];
-			col.CopyTo(unsorted, 0);
-			Array.Sort(unsorted);
+			short[] keyList = new short[col.Count];
+			col.CopyTo(keyList, 0);
+			Array.Sort(keyList);
 
 			//start Drawing
 			int i = 0;
@@ -126,19 +126,19 @@ namespace Bsp1 {
 			for (int x = 0; x < 400; x++) {
 				//Get the current DensityLevel in the Histogram.
 				//(especially used for the interpolation between them)
-				if (unsorted[i] < x && i!=0) {
+				if (keyList[i] < x && i!=0) {
 					i++;
 				}
 				else if (i == 0) {
 					i++;
 				}
 
-				density    = (DensityLevels)mDensityLevels[unsorted[i]];
-				density2   = (DensityLevels)mDensityLevels[unsorted[i-1]];
+				density    = (DensityLevels)mDensityLevels[keyList[i]];
+				density2   = (DensityLevels)mDensityLevels[keyList[i-1]];
 
 				// Linear weight toward the right point. Example: points at 100 and 200 with x =
 				// 150 give 0.5, so reds of 255 and 55 blend to 155.
-				interDense = (double)(x-unsorted[i-1])/(unsorted[i]-unsorted[i-1]);
+				interDense = (double)(x-keyList[i-1])/(keyList[i]-keyList[i-1]);
 				colorAlt.red   = (byte)(density.Color.red * interDense + density2.Color.red * (1 - interDense));
 				colorAlt.green = (byte)(density.Color.green * interDense + density2.Color.green * (1 - interDense));
 				colorAlt.blue  = (byte)(density.Color.blue * interDense + density2.Color.blue * (1 - interDense));
@@ -162,7 +162,7 @@ namespace Bsp1 {
 
 			DensityLevels pre = new DensityLevels(0, 0, new PixelData(255, 255, 255));
 			i = 0;
-			foreach (short act in unsorted) {
+			foreach (short act in keyList) {
 				density = (DensityLevels)mDensityLevels[act];
 
 				//Draw the inverted color of the selected pixel,
@@ -310,28 +310,28 @@ namespace Bsp1 {
 				short act_dens = Convert.ToInt16(e.X);
 				short min_dens = 0;
 				short max_dens = 400;
-				bool bTmp      = false;
+				bool found      = false;
 
 				//Change the Change point
 				ICollection col = mDensityLevels.Keys;
-				short[] unsorted = new short[col.Count];
-				col.CopyTo(unsorted, 0);
-				Array.Sort(unsorted);
+				short[] keyList = new short[col.Count];
+				col.CopyTo(keyList, 0);
+				Array.Sort(keyList);
 				// Finds the neighbours. min_dens becomes the key just left of the selected point,
 				// and max_dens the key just right of it, or the last key when the selected point
 				// is last.
-				foreach (short value in unsorted) {
+				foreach (short value in keyList) {
 					max_dens = value;
-					if (bTmp)
+					if (found)
 						break;
 					if (value == mActPoint.X)
-						bTmp = true;
+						found = true;
 					else
 						min_dens = value;
 				}
 				
 				//Dont let the User move one ChangePoint over the other
-				DensityLevels tmp = (DensityLevels)mDensityLevels[(short)mActPoint.X];
+				DensityLevels selected = (DensityLevels)mDensityLevels[(short)mActPoint.X];
 				// Removed before the new key is known. It is always re-added below under
 				// mActPoint.X.
 				mDensityLevels.Remove((short)mActPoint.X);
@@ -348,27 +348,27 @@ namespace Bsp1 {
 				// 100 and 200, the mouse at 50 gives 102 and at 250 gives 198. Exactly one column
 				// from a neighbour, no branch applies and only the height changes. Points at 0 and
 				// 399 never move sideways.
-				tmp.Alpha = Convert.ToInt16(mActPoint.Y);
+				selected.Alpha = Convert.ToInt16(mActPoint.Y);
 
 				//Only allow positioning between the ChangePoints left and right.
 				if (min_dens + 1 < act_dens && act_dens < max_dens - 1 && mActPoint.X != 0 && mActPoint.X != 399) {
 					//Default - move the changepoint to the Mouse - position
 					mActPoint      = e.Location;
-					tmp.Density    = Convert.ToInt16(e.X);
+					selected.Density    = Convert.ToInt16(e.X);
 				}
 				else if (min_dens + 1 > act_dens && mActPoint.X != 0 && mActPoint.X != 399){
 					//When the changepoint is near the change point on the left side
 					mActPoint.X    = min_dens + 2;
-					tmp.Density    = (short)(min_dens + 2);
+					selected.Density    = (short)(min_dens + 2);
 				}
 				else if (max_dens - 1 < act_dens && mActPoint.X != 0 && mActPoint.X != 399) {
 					//When the changepoint is near the change point on the right side
 					mActPoint.X    = max_dens - 2;
-					tmp.Density    = (short)(max_dens - 2);
+					selected.Density    = (short)(max_dens - 2);
 				}
 
 
-				mDensityLevels.Add((short)mActPoint.X, tmp);
+				mDensityLevels.Add((short)mActPoint.X, selected);
 				DrawHistogram();
 			}
 		}

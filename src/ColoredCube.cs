@@ -565,7 +565,7 @@ namespace Bsp1
                     // 512: keys 0 and 200 map to columns 0 and 256, so column 64 gives k = 64 /
                     // 256 = 0.25. Two keys mapping to the same column make the divisor zero. Past
                     // the last key, k stays 1 and the columns keep that key's colour.
-                    double k = Math.Min(1.0, (double)(x - (int)(keyList[keyIndex - 1] / 399.0 * mTransferTextureSize)) / (double)((int)(keyList[keyIndex] / 399.0 * mTransferTextureSize) - (int)(keyList[keyIndex - 1] / 399.0 * mTransferTextureSize)));
+                    double k = Math.Min(1.0, (double)(x - (int)(keyList[keyIndex - 1] / 399.0 * mTransferTextureSize)) / ((int)(keyList[keyIndex] / 399.0 * mTransferTextureSize) - (int)(keyList[keyIndex - 1] / 399.0 * mTransferTextureSize)));
 
                     DensityLevels upper = (DensityLevels)Density[keyList[keyIndex]];
                     DensityLevels lower = (DensityLevels)Density[keyList[keyIndex - 1]];
@@ -586,7 +586,7 @@ namespace Bsp1
                     {
                         // o runs from 0 up to 511/512 along the second texture axis, so the first
                         // row is fully transparent and the last nearly keeps the full alpha.
-                        double o = (double)m / (double)mTransferTextureSize;
+                        double o = (double)m / mTransferTextureSize;
 
 
                         img[x, m].R = td.R;

@@ -315,8 +315,8 @@ namespace Bsp1 {
 
 			if (mMouseDownLeft) 
 			{
-				float x = (float)mOldMouse.X - (float)e.X;
-				float y = (float)mOldMouse.Y - (float)e.Y;
+				float x = mOldMouse.X - e.X;
+				float y = mOldMouse.Y - e.Y;
 
 				// 30 pixels of drag turn the volume by one radian. Vertical motion tilts about X,
 				// horizontal motion spins about Y.

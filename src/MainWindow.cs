@@ -524,13 +524,13 @@ namespace Bsp1
 		private void tbSlicing_Scroll(object sender, EventArgs e)
 		{
 			if (rbXAxis.Checked)
-				dxPanel.mCube.SetSlicingPlane((float) tbSlicing.Value / 100f, SlicingPlaneEnum.xPlane);
+				dxPanel.mCube.SetSlicingPlane(tbSlicing.Value / 100f, SlicingPlaneEnum.xPlane);
 
 			else if (rbYAxis.Checked)
-				dxPanel.mCube.SetSlicingPlane((float) tbSlicing.Value / 100f, SlicingPlaneEnum.yPlane);
+				dxPanel.mCube.SetSlicingPlane(tbSlicing.Value / 100f, SlicingPlaneEnum.yPlane);
 
 			else if (rbZAxis.Checked)
-				dxPanel.mCube.SetSlicingPlane((float) tbSlicing.Value / 100f, SlicingPlaneEnum.zPlane);
+				dxPanel.mCube.SetSlicingPlane(tbSlicing.Value / 100f, SlicingPlaneEnum.zPlane);
 		}
 
 		private void rbXAxis_CheckedChanged(object sender, EventArgs e)
@@ -551,26 +551,26 @@ namespace Bsp1
 		private void tbkA_Scroll(object sender, EventArgs e)
 		{
 			// The light sliders run 0 to 100 and are scaled to 0..1, for example 50 gives 0.5.
-			dxPanel.mCube.Ambient = (float) tbkA.Value / 100f;
+			dxPanel.mCube.Ambient = tbkA.Value / 100f;
 			dxPanel.OnDataChanged(this, new EventArgs());
 		}
 
 		private void tbkD_Scroll(object sender, EventArgs e)
 		{
-			dxPanel.mCube.Diffuse = (float) tbkD.Value / 100f;
+			dxPanel.mCube.Diffuse = tbkD.Value / 100f;
 			dxPanel.OnDataChanged(this, new EventArgs());
 		}
 
 		private void tbkS_Scroll(object sender, EventArgs e)
 		{
-			dxPanel.mCube.Specular = (float) tbkS.Value / 100f;
+			dxPanel.mCube.Specular = tbkS.Value / 100f;
 			dxPanel.OnDataChanged(this, new EventArgs());
 		}
 
 		private void tbCoeff_Scroll(object sender, EventArgs e)
 		{
 			// The specular exponent is passed unscaled, 0 to 50.
-			dxPanel.mCube.SpecCoeff = (int) tbCoeff.Value;
+			dxPanel.mCube.SpecCoeff = tbCoeff.Value;
 			dxPanel.OnDataChanged(this, new EventArgs());
 		}
 
@@ -594,14 +594,14 @@ namespace Bsp1
 		{
 			// The step size is passed as the raw slider value, 50 to 400, with a default of 200
 			// and no scaling.
-			dxPanel.mCube.StepSize = (int) tbStepSize.Value;
+			dxPanel.mCube.StepSize = tbStepSize.Value;
 			dxPanel.OnDataChanged(this, new EventArgs());
 		}
 
 		private void tbGradDep_Scroll(object sender, EventArgs e)
 		{
 			// The gradient weight is scaled to 0..1 in steps of 0.1.
-			dxPanel.mCube.GradientDependency = (float) tbGradDep.Value / 100f;
+			dxPanel.mCube.GradientDependency = tbGradDep.Value / 100f;
 			dxPanel.OnDataChanged(this, new EventArgs());
 		}
 	}

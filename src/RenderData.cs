@@ -108,7 +108,7 @@ namespace Bsp1 {
 			mBSradius = (int)Math.Round(Vector3.Length(new Vector3(mDataSizeX / 2, mDataSizeY / 2, mDataSizeZ / 2)));
 
 			//Max histogram count
-			for (int i = 0; i < 400; i++) {
+			for (int i = 0; i < mHistogram.Length; i++) {
 				if (mHistogram[i] > mMaxCount)
 					mMaxCount = mHistogram[i];
 			}
@@ -127,9 +127,9 @@ namespace Bsp1 {
 			short [,,]	zwGrid_maxSize;
 
 			//Center the volume inside the square texture
-			x_aufschlag = (int)(mMaxDataSize - mDataSizeX)/2;
-			y_aufschlag = (int)(mMaxDataSize - mDataSizeY)/2;
-			z_aufschlag = (int)(mMaxDataSize - mDataSizeZ)/2;
+			x_aufschlag = (mMaxDataSize - mDataSizeX)/2;
+			y_aufschlag = (mMaxDataSize - mDataSizeY)/2;
+			z_aufschlag = (mMaxDataSize - mDataSizeZ)/2;
 
 			zwGrid_maxSize = (short[,,])mTexture.LockBox(typeof(short), 0, LockFlags.None, out lockData, sizes);
 

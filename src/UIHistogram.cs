@@ -105,7 +105,7 @@ namespace Bsp1 {
 			mUBmp.LockBitmap();		//Lock the Unsafe Bitmap.
 
 			//A new Logarithm Value, based on the Volume.
-			float fLog = (float)Math.Log((System.Convert.ToDouble(mData.mMaxCount)));
+			float fLog = (float)Math.Log(mData.mMaxCount);
 
 			//Get the hash table, and convert it to an array. sort the array.
 			ICollection col = mDensityLevels.Keys;

@@ -83,8 +83,7 @@ namespace Bsp1
             // the edges as SetPixel allows.
             if (x >= savedSizeX || x < 0 || y >= savedSizeY || y < 0)
                 return new PixelData();
-            PixelData returnValue = *PixelAt(x, y);
-            return returnValue;
+            return *PixelAt(x, y);
         }
 
         public unsafe void SetPixel(int x, int y, PixelData color)

@@ -310,7 +310,7 @@ namespace Bsp1 {
 				short act_dens = Convert.ToInt16(e.X);
 				short min_dens = 0;
 				short max_dens = 400;
-				bool found      = false;
+				bool found     = false;
 
 				//Change the Change point
 				ICollection col = mDensityLevels.Keys;
@@ -354,17 +354,17 @@ namespace Bsp1 {
 				if (min_dens + 1 < act_dens && act_dens < max_dens - 1 && mActPoint.X != 0 && mActPoint.X != 399) {
 					//Default - move the changepoint to the Mouse - position
 					mActPoint      = e.Location;
-					selected.Density    = Convert.ToInt16(e.X);
+					selected.Density = Convert.ToInt16(e.X);
 				}
 				else if (min_dens + 1 > act_dens && mActPoint.X != 0 && mActPoint.X != 399){
 					//When the changepoint is near the change point on the left side
 					mActPoint.X    = min_dens + 2;
-					selected.Density    = (short)(min_dens + 2);
+					selected.Density = (short)(min_dens + 2);
 				}
 				else if (max_dens - 1 < act_dens && mActPoint.X != 0 && mActPoint.X != 399) {
 					//When the changepoint is near the change point on the right side
 					mActPoint.X    = max_dens - 2;
-					selected.Density    = (short)(max_dens - 2);
+					selected.Density = (short)(max_dens - 2);
 				}
 
 
